@@ -326,7 +326,7 @@ namespace VALRETIA.CAD.GeneralTolerances
             {
                 // Parse failures in a range line are recorded and loading continues with the next
                 // line.
-                _ParserErrors.Add(ex.Message + String.Format("in line {0}", lineNumber));
+                _ParserErrors.Add(ex.Message + String.Format(" in line {0}", lineNumber));
             }
             return true;
         }
