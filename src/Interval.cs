@@ -79,7 +79,7 @@ namespace VALRETIA.CAD.GeneralTolerances
         /// <returns> 'true' if number is in the interval. </returns>
         public bool IsInIntervalUpper(double number)
         {
-            // Because of the check above at 493, this test only applies to values just above the
+            // Because of the first check below, the second one only applies to values just above the
             // lower limit, which are also kept out.
             double smallNumber = 0.00000005;
             // The interval is open at the lower limit and closed at the upper one, so 6 falls in
