@@ -187,10 +187,9 @@ namespace VALRETIA.CAD.GeneralTolerances
 
         public string[] GetClasses(int index)
         {
-            string[] Results = new string[0];
             if ((index < 0) || (index > 2))
             {
-                return Results;
+                return new string[0];
             }
             return _Classes[index].ToArray();
         }
